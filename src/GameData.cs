@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Serializable so the save system can write the whole object in one step.
+/// </summary>
+[Serializable]
+class GameData
+{
+    /// <summary>
+    /// The 2D arrays appear to be indexed by world and level, as GUIManager indexes currentlevel by
+    /// world.
+    /// </summary>
+    public int[,] stars;
+    public int[,] highscores;
+    public bool[,] watched_ad;
+    public int last_ad;
+    public DateTime revive_timer;
+
+    /// <summary>
+    /// This one has three dimensions, with one more index than stars.
+    /// </summary>
+    public int[,,] smashystars;
+    public int[] smashyhearts;
+
+    public int currentworld;
+    public int[] currentlevel;
+    public int coins;
+    public int currentSmashy;
+    public int coinsSpentOnPachinko;
+    public bool[] unlockedsmashies;
+    public bool[] unlockedworlds;
+    public bool[,] unlockedlevels;
+    public bool[] settings;
+    public bool[] tutorials;
+    public int adAccumulator;
+    public int pachinkoSmashy;
+    public int[] achievements;
+    public bool viewed_cutscene;
+    public int[] activeChallenges;
+
+
+}
