@@ -196,8 +196,7 @@ public class EndLevelUI : MonoBehaviour {
 			}
 		}
 
-		// This always overwrites the stored high score, even when the new total is lower.
-		GameManager.highscores[world, level] = points;
+		GameManager.highscores[world, level] = Mathf.Max(GameManager.highscores[world, level], points);
 
 		// Must run before evaluateStars, which resets tries and saves; it reads the STARS value
 		// that checkStars has built up.
@@ -539,8 +538,7 @@ public class EndLevelUI : MonoBehaviour {
 			dict.Add("WatchedAdsPct", GameManager.adPressedPct(world));
 			dict.Add("Stars", GameManager.totalStars());
 			dict.Add("Coins", GameManager.coins);
-			// This sends the coin count under the achievements key.
-			dict.Add("AchievementsUnlocked", GameManager.coins);
+			dict.Add("AchievementsUnlocked", Array.FindAll(GameManager.achievements, a => a < 0).Length);
 			Analytics.CustomEvent(eventname, dict);
 		}
 

@@ -250,8 +250,7 @@ public class GUIManager : MonoBehaviour
 
     public void subtractCoin(int coins)
     {
-        // The count passed in is ignored, and GameManager.subtractCoin() takes no amount.
-        GameManager.subtractCoin();
+        GameManager.addCoins(-coins);
 
         int realcoins = GameManager.coins;
         coin.text = "" + realcoins; // update text area

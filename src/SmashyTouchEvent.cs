@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Its play logic is not in these files; the scripts here read only its static value.
+/// </summary>
+public class SmashyTouchEvent : MonoBehaviour
+{
+    public static bool loaded; // set by the touch play
+}

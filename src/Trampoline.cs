@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Its play logic is not in these files; the scripts here read only its static value.
+/// </summary>
+public class Trampoline : MonoBehaviour
+{
+    public static float killspeed; // the speed that kills
+}
