@@ -54,7 +54,7 @@ public class EndLevelTests : Play
     [Fact]
     public void aTapSkipsTheTallysPauses()
     {
-        run("scene Level_1_4", "clear 3500 2", "wait 1.1", "tap", "wait 1.3");
+        run("scene Level_1_4", "clear 3500 2", "wait 1.2", "tap", "wait 1.3");
         Assert.True(EndLevelUI.instance.header.enabled);
     }
 

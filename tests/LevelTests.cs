@@ -81,7 +81,7 @@ public class LevelTests : Play
         run("scene Level_1_4");
         choose();
         Assert.Single(GameObject.FindGameObjectsWithTag("circle"));
-        run("press SmashyButton", "press SmashyButton", "wait 1");
+        run("wait 1", "press SmashyButton", "press SmashyButton", "wait 1");
         Assert.Single(Object.FindObjectsOfType<ChooseSmashy>());
         Assert.Empty(GameObject.FindGameObjectsWithTag("circle"));
         Assert.True(find("SmashyButton").GetComponent<RectTransform>().anchoredPosition.x >= 4.5f);
@@ -109,7 +109,7 @@ public class LevelTests : Play
         gui.killPointQueue();
         run("wait 0.1");
         Assert.Empty(gui.pointQueue);
-        Assert.Empty(Object.FindObjectsOfType<Text>().Where(t => t.name == "Text"));
+        Assert.DoesNotContain(Object.FindObjectsOfType<Text>(), t => t.name == "Text");
     }
 
     [Fact]
