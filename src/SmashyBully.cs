@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class SmashyBully : MonoBehaviour
 {
-    public static bool achievement; // RUND's feat
+    public static bool achievement; // RUND's bullying in Over the Rainbow
 }

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class SmashyBunny : MonoBehaviour
 {
-    public static bool achievement; // BUB's feat
+    public static bool achievement; // BUB bounced across five trampolines
 }

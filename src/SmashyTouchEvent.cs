@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class SmashyTouchEvent : MonoBehaviour
 {
-    public static bool loaded; // set by the touch play
+    public static bool loaded; // while it is set, the HUD's pause toggle does nothing
 }

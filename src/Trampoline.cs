@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Trampoline : MonoBehaviour
 {
-    public static float killspeed; // the speed that kills
+    public static float killspeed; // set to 7 by the smashy chooser when a ball goes into play
 }

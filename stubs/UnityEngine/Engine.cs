@@ -341,7 +341,7 @@ namespace UnityEngine
 
     public static class LayerMask
     {
-        static string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        static string[] layers = { "Default", "UI" };
 
         public static int NameToLayer(string layerName)
         {
