@@ -83,6 +83,8 @@ public class WorldTests : Play
         run("wait 1.2");
         Assert.Equal("Level_1_1", Application.loadedLevelName);
         Assert.Equal("1-1", text("Level"));
+        // the music plays on in the level
+        Assert.True(Music.instance != null);
     }
 
     [Fact]
