@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: rendering, animation, sound and physics as plain data that a host
-// can read. Nothing is drawn or heard.
+// Stand-in for the Unity engine: rendering, animation, sound and physics as plain data. Nothing is
+// drawn or heard.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -72,16 +72,14 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public bool isPlaying;
-        public string clip;
 
         public void Play()
         {
-            Play("default");
+            isPlaying = true;
         }
 
         public void Play(string animation)
         {
-            clip = animation;
             isPlaying = true;
         }
 
@@ -94,22 +92,17 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool enableEmission = true;
-        public int emitted;
-        public bool stopped;
 
         public void Emit(int count)
         {
-            emitted += count;
         }
 
         public void Clear()
         {
-            emitted = 0;
         }
 
         public void Stop()
         {
-            stopped = true;
         }
     }
 
@@ -125,16 +118,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1;
-        public AudioClip lastPlayed;
 
         public void Play()
         {
-            lastPlayed = clip;
         }
 
         public void PlayOneShot(AudioClip shot)
         {
-            lastPlayed = shot;
         }
     }
 

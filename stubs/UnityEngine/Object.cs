@@ -178,11 +178,6 @@ namespace UnityEngine
             return component;
         }
 
-        public T AddComponent<T>() where T : Component
-        {
-            return (T)AddComponent(typeof(T));
-        }
-
         public T GetComponent<T>()
         {
             return components.OfType<T>().FirstOrDefault();
