@@ -721,13 +721,15 @@ public class EndLevelUI : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// The bar is hidden even if no video is ready; outro then stays true and other buttons remain
-	/// blocked.
+	/// The bar is hidden even if no video is ready; outro is then cleared so the other buttons work
+	/// again.
 	/// </summary>
 	void loadAdvertisement2() {
 		if (Advertisement.IsReady("rewardedVideo")) {
 			ShowOptions options = new ShowOptions { resultCallback = HandleShowResult };
 			Advertisement.Show("rewardedVideo", options);
+		} else {
+			outro = false;
 		}
 		banners[BarType.Advert].SetActive(false);
 	}

@@ -1,5 +1,5 @@
-// Stand-in for Unity Ads: there is no ad to show here, so an ad is always ready and, a frame after
-// it is shown, its result is Finished.
+// Stand-in for Unity Ads: there is no ad to show here, so an ad is ready unless a test says not and,
+// a frame after it is shown, its result is Finished.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,14 +13,16 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
+        public static bool ready = true;
+
         public static bool IsReady()
         {
-            return true;
+            return ready;
         }
 
         public static bool IsReady(string placementId)
         {
-            return true;
+            return ready;
         }
 
         public static void Show(string placementId, ShowOptions options)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -68,6 +69,11 @@ public class EndLevelTests : Play
         Assert.True(GameManager.watched_ad[0, 3]);
         Assert.Equal(1, GameManager.achievements[12]);
         Assert.Null(find("AdBar"));
+
+        clear("Level_1_5", "3500 2");
+        Advertisement.ready = false;
+        run("press AdButton", "wait 1.5", "press Replay");
+        Assert.Contains("Everyplay: share replay", log.ToString());
     }
 
     [Fact]

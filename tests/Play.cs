@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Soomla.Store;
+using UnityEngine.Advertisements;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -26,6 +27,7 @@ public abstract class Play
         GUIManager.newSmashy = false;
         ChooseSmashy.recentdeath = false;
         StoreInventory.answerPaid = false;
+        Advertisement.ready = true;
         EndLevelUI.showed_the_ad = false;
         EndLevelUI.watched_the_ad = false;
         GameManager.boughtsmashies = new bool[GameManager.smashies.Length];
