@@ -198,9 +198,9 @@ public class ChooseSmashy : MonoBehaviour
                     // Get movement of the finger since last frame
                     Vector2 touchDeltaPosition = Input.GetTouch(0).deltaPosition;
                     float deltax = touchDeltaPosition.x;
-                    // Force scales with screen width over 800 so a swipe moves the slider about as
-                    // far on any resolution.
-                    sliderrigid.AddForce(new Vector2(deltax * Screen.width / 800, 0));
+                    // The pixel delta already grows with the resolution, so force scales with 800
+                    // over the screen width and a swipe moves the slider about as far on any screen.
+                    sliderrigid.AddForce(new Vector2(deltax * 800 / Screen.width, 0));
                     sliderrigid.drag = friction;
                 }
             }

@@ -98,8 +98,8 @@ public class ChooseWorld : MonoBehaviour
                     Vector2 touchDeltaPosition = Input.GetTouch(0).deltaPosition;
                     float deltax = touchDeltaPosition.x;
 
-                    // Divides by 500 rather than the 800 of the character slider, so world swipes
-                    // move further for the same finger travel.
+                    // Scales with the screen width over 500, while the character slider scales
+                    // with 800 over the width.
                     sliderrigid.AddForce(new Vector2(deltax * Screen.width / 500, 0));
 
                 }

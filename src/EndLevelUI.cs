@@ -84,12 +84,12 @@ public class EndLevelUI : MonoBehaviour {
 		// of 4 it lands at -1.75 + 1.75 = 0.
 		dials[1].transform.localPosition = new Vector3 (-1.75f + 3.5f * ((float)LevelManager.instance.twoStars / LevelManager.instance.threeStars), 0.32f, 0f);
 
-		// On the last level, level+1 runs past the array, so the exception is swallowed and
-		// firsttime keeps its default of false.
+		// The next level opens only when this one is first finished. On the last level, level+1
+		// runs past the array, so the level counts as new while it has no high score.
 		try {
-			firsttime = GameManager.unlockedlevels[world, level+1];
+			firsttime = !GameManager.unlockedlevels[world, level+1];
 		} catch {
-
+			firsttime = GameManager.highscores[world, level] == 0;
 		}
 		print ("First time?" + firsttime);
 	}
@@ -148,9 +148,8 @@ public class EndLevelUI : MonoBehaviour {
 			}
 			AudioManager.instance.playSound (0);
 			Shake.instance.shake (1f, 1f);
-			// The label shows points_per_tram times min(2, threeStars - twoStars), but points
-			// below always add points_per_tram * 2, so the two can differ when the gap is 1.
-			clutch.text = "CLUTCH: +" + points_per_tram * (Mathf.Min(2, LevelManager.instance.threeStars - LevelManager.instance.twoStars));
+			// The label shows the points added below: two trampolines' worth.
+			clutch.text = "CLUTCH: +" + points_per_tram * 2;
 			points += points_per_tram * 2;
 			MYmath.text = "" + points;
 			Achievements.addToAchievement(3, 1);
@@ -185,7 +184,7 @@ public class EndLevelUI : MonoBehaviour {
 				yield return new WaitForSeconds (0.5f);
 			}
 			AudioManager.instance.playSound (0);
-			ace.text = "ACE: +" + (points_per_tram * (Mathf.Min(2, LevelManager.instance.threeStars - LevelManager.instance.twoStars))+1);
+			ace.text = "ACE: +" + (points_per_tram * 2 + 1);
 			
 			points += points_per_tram*2 + 1;
 			MYmath.text = "" + points;
