@@ -104,9 +104,8 @@ public class ChooseSmashy : MonoBehaviour
         reset();
         int index = 0;
         friction = sliderrigid.drag;
-        // The coin revive costs 25, the same as revive_coins; with fewer coins the button starts
-        // greyed with its lock icon shown.
-        if (GameManager.coins < 25)
+        // With fewer coins than a revive costs, the button starts greyed with its lock icon shown.
+        if (GameManager.coins < revive_coins)
         {
             coinbutton.GetComponent<Image>().color = Color.grey;
             coinbutton.transform.GetChild(0).GetChild(0).gameObject.SetActive(true);
@@ -393,7 +392,7 @@ public class ChooseSmashy : MonoBehaviour
         {
             coinbutton.SetActive(true);
         }
-        if (GameManager.coins < 25)
+        if (GameManager.coins < revive_coins)
         {
             coinbutton.GetComponent<Animator>().SetBool("greyout", true);
         }
@@ -671,7 +670,7 @@ public class ChooseSmashy : MonoBehaviour
 
     public void pressCOIN()
     {
-        if (GameManager.coins >= 25)
+        if (GameManager.coins >= revive_coins)
         {
             recentdeath = false;
             int alive = GameManager.getSmashiesAlive();
@@ -685,9 +684,9 @@ public class ChooseSmashy : MonoBehaviour
                 { "Dead Smashies", dead }
             });
 
-            // Pays 25 coins, restores 3 hearts and then starts play right away through
+            // Pays revive_coins, restores 3 hearts and then starts play right away through
             // pressButton.
-            GUIManager.instance.addCoin(-25);
+            GUIManager.instance.addCoin(-revive_coins);
             AudioManager.instance.playSound(12);
             for (int i = 0; i < hearts.Length; i++)
             {
