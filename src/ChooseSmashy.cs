@@ -64,7 +64,7 @@ public class ChooseSmashy : MonoBehaviour
     void Start()
     {
         print(GameManager.revive_timer);
-        print(System.DateTime.UtcNow);
+        print(DateTime.UtcNow);
 
         // Clearing the event first stops handlers from earlier loads of this menu firing on a
         // purchase made now, since the event is static and outlives this object.
@@ -74,7 +74,7 @@ public class ChooseSmashy : MonoBehaviour
 
         // Convert.ToDateTime(null) gives DateTime.MinValue, which stands for "no timer running"; a
         // set timer that is already past revives every smashy's hearts.
-        if (!GameManager.revive_timer.Equals(Convert.ToDateTime(null)) && DateTime.Compare(GameManager.revive_timer, System.DateTime.UtcNow) < 0)
+        if (!GameManager.revive_timer.Equals(Convert.ToDateTime(null)) && DateTime.Compare(GameManager.revive_timer, DateTime.UtcNow) < 0)
         {
             print("revive!");
             GameManager.revive_timer = Convert.ToDateTime(null);
@@ -267,30 +267,30 @@ public class ChooseSmashy : MonoBehaviour
     {
         // Swaps the current smashy's model for a fresh copy in the same sibling slot, so greyed
         // materials and frozen animators are gone and slider order is kept.
-        Transform i = slider.GetChild(GameManager.smashysort[GameManager.currentSmashy]);
-        string s = string.Empty;
+        Transform old = slider.GetChild(GameManager.smashysort[GameManager.currentSmashy]);
+        string zero = "";
 
         // Resource names are two digits below 10, such as "03", but index 0 is loaded unpadded as
         // "0".
         if (GameManager.currentSmashy > 0 && GameManager.currentSmashy < 10)
         {
-            s = "0";
+            zero = "0";
         }
 
-        GameObject go = Instantiate(Resources.Load("SmashyMeshes/" + s + GameManager.currentSmashy)) as GameObject;
+        GameObject go = Instantiate(Resources.Load("SmashyMeshes/" + zero + GameManager.currentSmashy)) as GameObject;
         go.name = this.name;
-        go.transform.SetParent(i.parent);
-        go.transform.localPosition = i.localPosition;
-        go.transform.SetSiblingIndex(i.GetSiblingIndex());
+        go.transform.SetParent(old.parent);
+        go.transform.localPosition = old.localPosition;
+        go.transform.SetSiblingIndex(old.GetSiblingIndex());
 
-        Destroy(i.gameObject);
+        Destroy(old.gameObject);
     }
 
     public void reset()
     {
         // Passes the sorted slot both to pick the child and as the index, which changeCenterObject
         // maps back through reversesort.
-        changeCenterObject(slider.GetChild(GameManager.smashysort[GameManager.currentSmashy]).gameObject, (GameManager.smashysort[GameManager.currentSmashy]));
+        changeCenterObject(slider.GetChild(GameManager.smashysort[GameManager.currentSmashy]).gameObject, GameManager.smashysort[GameManager.currentSmashy]);
     }
 
     private void changeCenterObject(GameObject newCO, int i)
@@ -366,12 +366,12 @@ public class ChooseSmashy : MonoBehaviour
             checkHearts();
             // Play needs unlocked, not dead in this relay run, and at least one heart; the ad
             // button shows only at zero hearts.
-            button.SetActive(GameManager.unlockedsmashies[i] && !LevelManager.RELAY_DEAD[i] && ((GameManager.smashyhearts[GameManager.currentSmashy]) > 0));
-            paybutton.SetActive((!GameManager.unlockedsmashies[i]) && ((GameManager.smashyhearts[GameManager.currentSmashy]) > 0));
-            adbutton.SetActive(((GameManager.smashyhearts[GameManager.currentSmashy]) <= 0));
+            button.SetActive(GameManager.unlockedsmashies[i] && !LevelManager.RELAY_DEAD[i] && GameManager.smashyhearts[GameManager.currentSmashy] > 0);
+            paybutton.SetActive(!GameManager.unlockedsmashies[i] && GameManager.smashyhearts[GameManager.currentSmashy] > 0);
+            adbutton.SetActive(GameManager.smashyhearts[GameManager.currentSmashy] <= 0);
             adbutton.GetComponent<Animator>().SetTrigger("popup");
             revivetext.text = "revive " + GameManager.smashies[i];
-            if ((GameManager.smashyhearts[GameManager.currentSmashy]) > 0)
+            if (GameManager.smashyhearts[GameManager.currentSmashy] > 0)
             {
                 coinbutton.SetActive(false);
             }
@@ -441,7 +441,7 @@ public class ChooseSmashy : MonoBehaviour
             yield return null;
         }
 
-        if ((t != null))
+        if (t != null)
         {
             if (GameManager.currentSmashy == i)
             {
@@ -457,7 +457,7 @@ public class ChooseSmashy : MonoBehaviour
     public void pressButton()
     {
         // Select the smashy
-        if (!chosen && (GameManager.smashies.Length > GameManager.currentSmashy))
+        if (!chosen && GameManager.smashies.Length > GameManager.currentSmashy)
         {
             chosen = true;
 
@@ -537,12 +537,12 @@ public class ChooseSmashy : MonoBehaviour
 
     public void onMarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra)
     {
-        // Scale 2 makes this 0.99; Greedy's 299 is 2.99, matching the prices shown on screen.
-        decimal price = new decimal(99, 0, 0, false, 2);
+        // The prices shown on screen
+        decimal price = 0.99m;
 
         if(pvi.ItemId == "Greedy")
         {
-            price = new decimal(299, 0, 0, false, 2);
+            price = 2.99m;
         }
 
         // event for revenue tracking
@@ -584,7 +584,7 @@ public class ChooseSmashy : MonoBehaviour
     {
         if (Advertisement.IsReady("rewardedVideo"))
         {
-            var options = new UnityEngine.Advertisements.ShowOptions { resultCallback = HandleShowResult };
+            ShowOptions options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show("rewardedVideo", options);
         }
         else
@@ -678,7 +678,7 @@ public class ChooseSmashy : MonoBehaviour
 
             Analytics.CustomEvent("ReviveSmashyPressed", new Dictionary<string, object>
             {
-                { "Smashy", string.Empty + GameManager.smashies[GameManager.currentSmashy] },
+                { "Smashy", GameManager.smashies[GameManager.currentSmashy] },
                 { "Coins", GameManager.coins },
                 { "Alive Smashies", alive },
                 { "Dead Smashies", dead }
