@@ -258,7 +258,7 @@ public class EndLevelUI : MonoBehaviour {
 				Destroy(ball[i]);
 			}
 
-			GameObject smashy = Instantiate(Resources.Load("SmashyMeshes/" + zero + GameManager.currentSmashy, typeof(GameObject)) as GameObject) as GameObject;
+			GameObject smashy = Instantiate(Resources.Load("SmashyMeshes/" + zero + GameManager.currentSmashy, typeof(GameObject))) as GameObject;
 			smashy.transform.position = new Vector3(0f, 4f, -1.5f);
 			smashy.transform.Rotate(-5f, -15f, 3f);
 			smashy.transform.localScale = smashy.transform.localScale * 1.8f;
@@ -522,7 +522,7 @@ public class EndLevelUI : MonoBehaviour {
 		// A negative value marks this achievement as done; only then are coins still in the scene
 		// no longer counted.
 		if (GameManager.achievements [24] >= 0) { //See and bounce 200 coins
-			Achievements.addToAchievement(24, GameObject.FindGameObjectsWithTag("coin").GetLength(0));
+			Achievements.addToAchievement(24, GameObject.FindGameObjectsWithTag("coin").Length);
 		}
 
 		Achievements.Initialize();
@@ -542,26 +542,25 @@ public class EndLevelUI : MonoBehaviour {
 		}
 
 
-		string triess = "" + tries + " tries";
+		string triestext = "" + tries + " tries";
 		// The tries values are bucketed so the analytics field has at most four values.
 		if (tries > 3) {
-			triess = "4+ tries";
+			triestext = "4+ tries";
 		}
 		string leveladd = "" + (GameManager.currentlevel[GameManager.currentworld] + 1);
 		// The level number is zero-padded to two digits so labels sort in order, e.g. "Lv 1_07".
 		if (GameManager.currentlevel[GameManager.currentworld] + 1 < 10) {
 			leveladd = "0" + leveladd;
 		}
-		string eventname2 = "BeatLevel";
 		Dictionary<string, object> dict2 = new Dictionary<string, object>();
-		dict2.Add("Tries", triess);
+		dict2.Add("Tries", triestext);
 		dict2.Add("Level", "Lv " + (GameManager.currentworld + 1) + "_" + leveladd);
 		dict2.Add("Stars", starcount + " stars");
-		dict2.Add("Smashy", "" + GameManager.smashies[GameManager.currentSmashy]);
+		dict2.Add("Smashy", GameManager.smashies[GameManager.currentSmashy]);
 		dict2.Add("FirstTime", firsttime);
 
 
-		Analytics.CustomEvent(eventname2, dict2);
+		Analytics.CustomEvent("BeatLevel", dict2);
 
 	}
 
@@ -695,7 +694,7 @@ public class EndLevelUI : MonoBehaviour {
 	}
 
 	public void loadAdvertisement() {
-		// freemoney is never set in the code shown, so only the first branch runs here.
+		// freemoney is never set, so only the first branch runs here.
 		if (!outro && !freemoney) {
 			outro = true;
 			AudioManager.instance.playSound(19);
