@@ -199,8 +199,7 @@ public class GUIManager : MonoBehaviour
             newSmashy = false;
             smashymenu = true;
 
-            // Existing character objects tagged "circle" are removed, presumably so the chooser's
-            // own ones are not duplicated.
+            // The balls in play, tagged "circle", are removed while the chooser is open.
             GameObject[] smashies = GameObject.FindGameObjectsWithTag("circle");
             for (int i = 0; i < smashies.Length; i++) Destroy(smashies[i]);
 
@@ -233,8 +232,7 @@ public class GUIManager : MonoBehaviour
     {
         GameManager.addCoin();
 
-        int coins = GameManager.coins;
-        coin.text = "" + coins; // update text area
+        coin.text = "" + GameManager.coins; // update text area
 
         coinAnim.Play();
     }
@@ -242,8 +240,7 @@ public class GUIManager : MonoBehaviour
     public void addCoin(int coins)
     {
         GameManager.addCoins(coins);
-        int realcoins = GameManager.coins;
-        coin.text = "" + realcoins; // update text area
+        coin.text = "" + GameManager.coins; // update text area
 
         coinAnim.Play();
     }
@@ -252,8 +249,7 @@ public class GUIManager : MonoBehaviour
     {
         GameManager.addCoins(-coins);
 
-        int realcoins = GameManager.coins;
-        coin.text = "" + realcoins; // update text area
+        coin.text = "" + GameManager.coins; // update text area
 
         coinAnim.Play();
     }
