@@ -8,8 +8,7 @@ using UnityEngine;
 class GameData
 {
     /// <summary>
-    /// The 2D arrays appear to be indexed by world and level, as GUIManager indexes currentlevel by
-    /// world.
+    /// The 2D arrays are indexed by world and level.
     /// </summary>
     public int[,] stars;
     public int[,] highscores;
@@ -18,7 +17,7 @@ class GameData
     public DateTime revive_timer;
 
     /// <summary>
-    /// This one has three dimensions, with one more index than stars.
+    /// Indexed by smashy, world and level.
     /// </summary>
     public int[,,] smashystars;
     public int[] smashyhearts;
